@@ -25,6 +25,7 @@ public class Health : MonoBehaviour
     public float healthDiskHealth;
     ParticleSystem deathEffectParticleInstance;
     Image healthBarColor;
+    float fullWidth;
     Player player;
     Enemy enemy;
 
@@ -45,6 +46,7 @@ public class Health : MonoBehaviour
             // Player health is taken from the Player component at start and kept separately from
             // then on.
             health = player.health;
+            fullWidth = rectTransform.rect.width;
             updateHealthUI();
         }
         else
@@ -55,11 +57,9 @@ public class Health : MonoBehaviour
     }
     public void TakeDamage(float damage)
     {
-        // The bar is redrawn before the damage is subtracted, so it shows the value from before
-        // this hit.
-        updateHealthUI();
-
         health -= damage;
+
+        updateHealthUI();
 
         // Any exception from showing the damage number is swallowed, so damage and death still go
         // ahead.
@@ -100,13 +100,14 @@ public class Health : MonoBehaviour
         {
             health = player.playerMaxHealth ;
         }
+        updateHealthUI();
     }
 
     private void updateHealthUI() {
         if (isPlayer)
         {
             // Width per health point: a 200-pixel bar at 100 max health gives 2 pixels per point.
-            float ratio = rectTransform.rect.width / player.playerMaxHealth;
+            float ratio = fullWidth / player.playerMaxHealth;
             float currentWidth = health * ratio;
             rectTransform.sizeDelta = new Vector2(currentWidth, rectTransform.sizeDelta.y);
         }
