@@ -16,6 +16,10 @@ public class PauseMenuController : MonoBehaviour
 
     public bool isDisplay;
 
+    // The time scale found when the menu opens (0 while the level-up panel is shown). Closing
+    // takes the higher of it and the current one, so a level-up picked meanwhile stays resumed.
+    private float timeScaleBeforePause = 1f;
+
     private PlayerInput playerInput;
 
     private void Awake()
@@ -34,13 +38,14 @@ public class PauseMenuController : MonoBehaviour
         // Polls the legacy Input class for Escape every frame; only the key-down frame toggles.
         if (Input.GetKeyDown(KeyCode.Escape)&&(!isDisplay))
         {
+            timeScaleBeforePause = Time.timeScale;
             Time.timeScale = 0f;
             isDisplay = true;
             ui.style.display = DisplayStyle.Flex;
         }
         else if (Input.GetKeyDown(KeyCode.Escape) && isDisplay)
         {
-            Time.timeScale = 1f;
+            Time.timeScale = Mathf.Max(Time.timeScale, timeScaleBeforePause);
             isDisplay = false;
             ui.style.display = DisplayStyle.None;
         }
@@ -54,13 +59,14 @@ public class PauseMenuController : MonoBehaviour
     {
         if (!isDisplay)
         {
+            timeScaleBeforePause = Time.timeScale;
             Time.timeScale = 0f;
             isDisplay = true;
             ui.style.display = DisplayStyle.Flex;
         }
         else
         {
-            Time.timeScale = 1f;
+            Time.timeScale = Mathf.Max(Time.timeScale, timeScaleBeforePause);
             isDisplay = false;
             ui.style.display = DisplayStyle.None;
         }
@@ -85,7 +91,7 @@ public class PauseMenuController : MonoBehaviour
     {
         // Clears isDisplay as well, so the next Escape pauses again instead of closing an already
         // hidden menu.
-        Time.timeScale = 1f;
+        Time.timeScale = Mathf.Max(Time.timeScale, timeScaleBeforePause);
         ui.style.display = DisplayStyle.None;
         isDisplay = false;
     }

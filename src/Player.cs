@@ -196,7 +196,7 @@ public class Player : MonoBehaviour
             }
             else
             {
-                // otherColiider2D is the last trigger collider reported by OnTriggerStay2D.
+                // otherColiider2D is the last turret collider reported by OnTriggerStay2D.
                 StartCoroutine(otherColiider2D.GetComponent<TurretShooter>().ShowCircle());
             }
         
@@ -280,7 +280,10 @@ public class Player : MonoBehaviour
     }
     private void OnTriggerStay2D(Collider2D other) {
 
-        otherColiider2D = other;
+        if (other.GetComponent<TurretShooter>() != null)
+        {
+            otherColiider2D = other;
+        }
     }
 
     private void OnTurret(InputValue value) {

@@ -64,7 +64,7 @@ public class ShooterController : MonoBehaviour
     {
         if (targetCollider2D != null)
         {
-            childTransform.right = (childTransform.position - targetCollider2D.transform.position).normalized;
+            childTransform.right = (targetCollider2D.transform.position - childTransform.position).normalized;
         }
         else
         {
