@@ -11,7 +11,7 @@ public class FloatingDamageText : MonoBehaviour
     [SerializeField]
     private float visibleTimer = 0;
     TextMeshProUGUI floatingText;
-    RectTransform rectFloatingTexts;
+    RectTransform textRectTransform;
     Vector2 textCurrentScreenLocataion;
     Vector2 textCurrentWorldLocataion;
     Player player;
@@ -20,7 +20,7 @@ public class FloatingDamageText : MonoBehaviour
     private void Awake() {
         player = FindFirstObjectByType<Player>();
         floatingText = GetComponent<TextMeshProUGUI>();
-        rectFloatingTexts = GetComponent<RectTransform>();
+        textRectTransform = GetComponent<RectTransform>();
     }
 
     private void Start() {
@@ -29,7 +29,7 @@ public class FloatingDamageText : MonoBehaviour
         textCurrentWorldLocataion = Camera.main.ScreenToWorldPoint(textCurrentScreenLocataion);
     }
     private void Update() {
-        rectFloatingTexts.position = Camera.main.WorldToScreenPoint(textCurrentWorldLocataion);
+        textRectTransform.position = Camera.main.WorldToScreenPoint(textCurrentWorldLocataion);
 
         StartCoroutine(textShakeAndDestroy(floatingText));
     }

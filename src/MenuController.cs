@@ -62,9 +62,9 @@ public class MenuController:MonoBehaviour
     /// <summary>
     /// Only shows or hides; it changes neither timeScale nor isDisplay.
     /// </summary>
-    public void onOffMenu(bool trueFalse)
+    public void onOffMenu(bool show)
     {
-        if (trueFalse)
+        if (show)
         {
             ui.style.display = DisplayStyle.Flex;
         }

@@ -59,7 +59,7 @@ public class Player : MonoBehaviour
     [SerializeField]
     private TextMeshProUGUI playerTurretPlacement;
 
-    private int x;
+    private int level;
     private int turretCount = 0;
 
     private float currentXP;
@@ -79,12 +79,12 @@ public class Player : MonoBehaviour
 
     private bool isRegen;
 
-    public Rigidbody2D playerVelocity;
+    public Rigidbody2D playerRigidbody2D;
 
     Player player;
 
     Collider2D playerCollider2D;
-    Collider2D otherColiider2D;
+    Collider2D turretCollider2D;
 
 
     PlayerFeedback playerFeedback;
@@ -93,7 +93,7 @@ public class Player : MonoBehaviour
         playerFeedback = GetComponent<PlayerFeedback>();
         playerCollider2D = GetComponent<Collider2D>();
         player = GetComponent<Player>();
-        playerVelocity = GetComponent<Rigidbody2D>();
+        playerRigidbody2D = GetComponent<Rigidbody2D>();
     }
 
 
@@ -104,8 +104,8 @@ public class Player : MonoBehaviour
         levelCounter.text = 0.ToString();
         playerTurretPlacement.text = 0.ToString();
         // Rotation is frozen so collisions never spin the player.
-        playerVelocity.angularVelocity = 0;
-        playerVelocity.freezeRotation = true;
+        playerRigidbody2D.angularVelocity = 0;
+        playerRigidbody2D.freezeRotation = true;
     }
 
  
@@ -122,11 +122,9 @@ public class Player : MonoBehaviour
     {
         currentXP += xPpoint;
         // Bar fill is XP divided by the level cost: 9 XP of 15 fills 0.6.
-        float remainingMethod = 1/xpPerLevel;
+        float fillPerXP = 1/xpPerLevel;
 
-        float currentBarValue = currentXP * remainingMethod;
-
-        levelBar.fillAmount = currentBarValue;
+        levelBar.fillAmount = currentXP * fillPerXP;
 
         // Each level costs twice the last: 15, 30, 60. Leftover XP past the cost is dropped.
         if (currentXP >= xpPerLevel)
@@ -140,9 +138,9 @@ public class Player : MonoBehaviour
 
     void increaseLevel()
     {
-        x++;
+        level++;
 
-        levelCounter.text = x.ToString();
+        levelCounter.text = level.ToString();
        
         // Every level also grants one turret placement.
         addTurret(1);
@@ -196,8 +194,8 @@ public class Player : MonoBehaviour
             }
             else
             {
-                // otherColiider2D is the last turret collider reported by OnTriggerStay2D.
-                StartCoroutine(otherColiider2D.GetComponent<TurretShooter>().ShowCircle());
+                // turretCollider2D is the last turret collider reported by OnTriggerStay2D.
+                StartCoroutine(turretCollider2D.GetComponent<TurretShooter>().ShowCircle());
             }
         
         }
@@ -213,11 +211,11 @@ public class Player : MonoBehaviour
         {
 
             // During a dodge the fixed dodge velocity replaces normal movement input.
-            playerVelocity.linearVelocity = dodgeDirection;
+            playerRigidbody2D.linearVelocity = dodgeDirection;
         }
         else
         {
-            playerVelocity.linearVelocity = rawInput * moveSpeed;
+            playerRigidbody2D.linearVelocity = rawInput * moveSpeed;
         }
 
     }
@@ -282,7 +280,7 @@ public class Player : MonoBehaviour
 
         if (other.GetComponent<TurretShooter>() != null)
         {
-            otherColiider2D = other;
+            turretCollider2D = other;
         }
     }
 

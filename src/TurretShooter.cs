@@ -86,23 +86,23 @@ public class TurretShooter : MonoBehaviour
             }
             var nearestEnemy = collider2Ds[0];
             float distanceToNearestEnemy = Vector2.Distance(transform.position, nearestEnemy.transform.position);
-            foreach (var target2Ds in collider2Ds)
+            foreach (var target2D in collider2Ds)
             {
                 // The first contact carrying EnemyHealtBar is shot at once, ahead of the distance
                 // search. The nearest one is used only when no contact has that component.
-                if(target2Ds.gameObject.TryGetComponent(out EnemyHealtBar enemyHealtBar))
+                if(target2D.gameObject.TryGetComponent(out EnemyHealtBar enemyHealtBar))
                 {
 
 
-                    enemyPosition = target2Ds.transform.position;
+                    enemyPosition = target2D.transform.position;
                     StartCoroutine(FireToEnemy(enemyPosition));
                     return;
                 }
 
-                var currentTargetDistance = Vector2.Distance(transform.position, target2Ds.transform.position);
+                var currentTargetDistance = Vector2.Distance(transform.position, target2D.transform.position);
                 if (distanceToNearestEnemy > currentTargetDistance)
                 {
-                    nearestEnemy = target2Ds;
+                    nearestEnemy = target2D;
                     distanceToNearestEnemy= Vector2.Distance(transform.position, nearestEnemy.transform.position);
                 };
             }
