@@ -94,7 +94,7 @@ public class ForwardEnemy : Enemy
     {
         // The deltaTime factors cancel, so the velocity is direction times speed, the same as in
         // RoadToPlayer.
-        rb2d.linearVelocity = direction * speed * Time.deltaTime / 1 / Time.deltaTime;
+        rb2d.linearVelocity = direction * speed * Time.deltaTime / Time.deltaTime;
     }
 
     Vector2 Direction() {

@@ -188,7 +188,7 @@ public class Player : MonoBehaviour
             // shows its circle instead.
             if (!playerCollider2D.IsTouchingLayers(LayerMask.GetMask("base")))
             {
-                Instantiate(turretGameObject, (Vector3)playerLocation(), Quaternion.identity);
+                Instantiate(turretGameObject, playerLocation(), Quaternion.identity);
                 turretCount--;
                 TurretUI();
             }

@@ -50,7 +50,7 @@ public class TurretShooter : MonoBehaviour
     {
         contactFilter.useLayerMask = true;
         // Filters by the "enemy" layer, not by the "enemy" tag that the mounted weapons check.
-        contactFilter.SetLayerMask(LayerMask.GetMask(new[] { "enemy" }));
+        contactFilter.SetLayerMask(LayerMask.GetMask("enemy"));
     }
     #endregion
 
@@ -104,7 +104,7 @@ public class TurretShooter : MonoBehaviour
                 {
                     nearestEnemy = target2D;
                     distanceToNearestEnemy= Vector2.Distance(transform.position, nearestEnemy.transform.position);
-                };
+                }
             }
             enemyPosition = nearestEnemy.transform.position;
             StartCoroutine(FireToEnemy(enemyPosition));
